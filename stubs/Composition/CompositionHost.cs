@@ -1,0 +1,76 @@
+// Stand-in for the shell framework's composition host: a MEF container over the types of the given assemblies.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.Linq;
+using System.Reflection;
+
+namespace NationalInstruments.Composition
+{
+    public interface ICompositionHost
+    {
+        T GetSharedExportedValue<T>();
+
+        T CreateInstance<T>();
+    }
+
+    public interface ICompositionHostManager
+    {
+        IEnumerable<ICompositionHost> Hosts { get; }
+    }
+
+    public sealed class CompositionHost : ICompositionHost, ICompositionHostManager
+    {
+        private readonly CompositionContainer _container;
+
+        public CompositionHost(params Assembly[] assemblies)
+        {
+            Catalog = new TypeCatalog(assemblies.SelectMany(LoadableTypes).Where(CanCompose));
+            _container = new CompositionContainer(Catalog);
+            var batch = new CompositionBatch();
+            batch.AddExportedValue<ICompositionHost>(this);
+            batch.AddExportedValue<ICompositionHostManager>(this);
+            _container.Compose(batch);
+        }
+
+        public TypeCatalog Catalog { get; }
+
+        public IEnumerable<ICompositionHost> Hosts => new[] { this };
+
+        public T GetSharedExportedValue<T>() => _container.GetExportedValue<T>();
+
+        public T CreateInstance<T>()
+        {
+            var instance = (T)Activator.CreateInstance(typeof(T), true);
+            _container.SatisfyImportsOnce(AttributedModelServices.CreatePart(instance));
+            return instance;
+        }
+
+        // Where WPF is absent, the types that need it do not load and are left out.
+        private static IEnumerable<Type> LoadableTypes(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(type => type != null);
+            }
+        }
+
+        private static bool CanCompose(Type type)
+        {
+            try
+            {
+                var part = AttributedModelServices.CreatePartDefinition(type, null);
+                return part.ExportDefinitions.Any() && part.ImportDefinitions.All(import => import.Constraint != null);
+            }
+            catch (Exception e) when (e is TypeLoadException || e is System.IO.FileNotFoundException || e is ArgumentException)
+            {
+                return false;
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the shell framework's version information.
+namespace NationalInstruments.DynamicProperties
+{
+    public interface IParsableVersionInformation
+    {
+    }
+}

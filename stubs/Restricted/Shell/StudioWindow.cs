@@ -1,0 +1,56 @@
+// Stand-in for the shell framework's main window: the page in the middle, the status-bar content of the registered providers below it.
+using System.Windows;
+using System.Windows.Controls;
+using NationalInstruments.Composition;
+using NationalInstruments.Core;
+using NationalInstruments.Shell;
+
+namespace NationalInstruments.Restricted.Shell
+{
+    public class StudioWindowWindow : Window
+    {
+        public StudioWindowWindow(ICompositionHost host)
+        {
+            StudioWindow = new StudioWindow(host);
+            Content = StudioWindow;
+        }
+
+        public StudioWindow StudioWindow { get; }
+    }
+
+    public class StudioWindow : DockPanel
+    {
+        private readonly StackPanel _statusBar = new StackPanel { Orientation = Orientation.Horizontal };
+        private readonly ContentControl _page = new ContentControl();
+
+        public StudioWindow(ICompositionHost host)
+        {
+            Host = host;
+            SetDock(_statusBar, Dock.Bottom);
+            Children.Add(_statusBar);
+            Children.Add(_page);
+            IsVisibleChanged += (sender, e) => ShowStatusBarContent();
+        }
+
+        public ICompositionHost Host { get; }
+
+        public object Page
+        {
+            get => _page.Content;
+            set => _page.Content = value;
+        }
+
+        private void ShowStatusBarContent()
+        {
+            _statusBar.Children.Clear();
+            foreach (var provider in Host.GetSharedExportedValue<IApplicationFeatureSet>().QueryService<IStatusBarContentProvider>())
+            {
+                _statusBar.Children.Add(provider.CreateContent().Element);
+            }
+        }
+    }
+
+    public class StudioWindowQuickAccessBar : Control
+    {
+    }
+}
