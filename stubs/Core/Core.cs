@@ -68,6 +68,8 @@ namespace NationalInstruments.Core
     public interface IApplicationFeatureSet
     {
         IEnumerable<T> QueryService<T>();
+
+        void AddService(object service);
     }
 
     [Export(typeof(IApplicationFeatureSet))]
@@ -76,6 +78,8 @@ namespace NationalInstruments.Core
         private readonly List<object> _services = new List<object>();
 
         public IEnumerable<T> QueryService<T>() => _services.OfType<T>().ToList();
+
+        public void AddService(object service) => _services.Add(service);
     }
 
     public sealed class PlatformBrush
