@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
+using System.ComponentModel.Composition.Primitives;
 using System.Linq;
 using System.Reflection;
 
@@ -46,6 +47,13 @@ namespace NationalInstruments.Composition
             _container.SatisfyImportsOnce(AttributedModelServices.CreatePart(instance));
             return instance;
         }
+
+        /// <summary>Creates the exports of every part whose metadata holds the value under the key.</summary>
+        public IList<object> CreateParts(string metadataKey, string value) =>
+            Catalog.Parts.AsEnumerable().Where(part => part.Metadata.TryGetValue(metadataKey, out var v) && Equals(v, value))
+                .SelectMany(part => part.ExportDefinitions)
+                .Select(export => _container.GetExports(new ContractBasedImportDefinition(export.ContractName, null, null, ImportCardinality.ZeroOrMore, false, false, CreationPolicy.Any)).First().Value)
+                .ToList();
 
         // Where WPF is absent, the types that need it do not load and are left out.
         private static IEnumerable<Type> LoadableTypes(Assembly assembly)
