@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel.Composition;
 using System.Linq;
+using System.Windows.Threading;
 
 namespace NationalInstruments.Shell.Launcher.Model
 {
@@ -54,10 +55,12 @@ namespace NationalInstruments.Shell.Launcher.Model
         }
     }
 
-    /// <summary>Leaves for the recent projects, following every change of the recent files list.</summary>
+    /// <summary>Leaves for the recent projects, following every change of the recent files list on the thread that created them.</summary>
     [Export]
     public sealed class RecentFilesPage : IDisposable
     {
+        private readonly Dispatcher _dispatcher = Dispatcher.CurrentDispatcher;
+
         [ImportingConstructor]
         public RecentFilesPage(RecentProjectsManager recentProjectsManager)
         {
@@ -76,6 +79,11 @@ namespace NationalInstruments.Shell.Launcher.Model
         }
 
         private void OnRecentFilesChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            _dispatcher.Invoke(() => FollowRecentFiles(e));
+        }
+
+        private void FollowRecentFiles(NotifyCollectionChangedEventArgs e)
         {
             switch (e.Action)
             {
