@@ -23,19 +23,18 @@ namespace NationalInstruments.Composition
 
     public sealed class CompositionHost : ICompositionHost, ICompositionHostManager
     {
+        private readonly TypeCatalog _catalog;
         private readonly CompositionContainer _container;
 
         public CompositionHost(params Assembly[] assemblies)
         {
-            Catalog = new TypeCatalog(assemblies.SelectMany(LoadableTypes).Where(CanCompose));
-            _container = new CompositionContainer(Catalog);
+            _catalog = new TypeCatalog(assemblies.SelectMany(LoadableTypes).Where(CanCompose));
+            _container = new CompositionContainer(_catalog);
             var batch = new CompositionBatch();
             batch.AddExportedValue<ICompositionHost>(this);
             batch.AddExportedValue<ICompositionHostManager>(this);
             _container.Compose(batch);
         }
-
-        public TypeCatalog Catalog { get; }
 
         public IEnumerable<ICompositionHost> Hosts => new[] { this };
 
@@ -44,13 +43,13 @@ namespace NationalInstruments.Composition
         public T CreateInstance<T>()
         {
             var instance = (T)Activator.CreateInstance(typeof(T), true);
-            _container.SatisfyImportsOnce(AttributedModelServices.CreatePart(instance));
+            _container.SatisfyImportsOnce(instance);
             return instance;
         }
 
         /// <summary>Creates the exports of every part whose metadata holds the value under the key.</summary>
         public IList<object> CreateParts(string metadataKey, string value) =>
-            Catalog.Parts.AsEnumerable().Where(part => part.Metadata.TryGetValue(metadataKey, out var v) && Equals(v, value))
+            _catalog.Parts.AsEnumerable().Where(part => part.Metadata.TryGetValue(metadataKey, out var v) && Equals(v, value))
                 .SelectMany(part => part.ExportDefinitions)
                 .Select(export => _container.GetExports(new ContractBasedImportDefinition(export.ContractName, null, null, ImportCardinality.ZeroOrMore, false, false, CreationPolicy.Any)).First().Value)
                 .ToList();
@@ -72,6 +71,7 @@ namespace NationalInstruments.Composition
         {
             try
             {
+                // Reading a part's exports and imports loads the types they name.
                 var part = AttributedModelServices.CreatePartDefinition(type, null);
                 return part.ExportDefinitions.Any() && part.ImportDefinitions.All(import => import.Constraint != null);
             }
