@@ -133,7 +133,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheMutationLeavesOtherFilesAloneAndAddsNoFileTwice()
+        public void TheMutationLeavesOtherFilesAloneAddsNoFileTwiceAndLosesNone()
         {
             var mutation = _host.Get<ForwardMutation>();
             var other = new XElement("Other", Envoy("BuildSpecification"));
@@ -144,6 +144,10 @@ namespace Tests
             Assert.True(mutation.MutateForward(ref project, out _));
             var files = project.Elements().Single().Elements().Select(file => (string)file.Attribute("StoragePath"));
             Assert.Equal(new[] { "a.uit", "b.uit" }, files);
+
+            var withoutDefaultTarget = new XElement(PlatformFramework + "Project", Envoy("BuildSpecification"), Envoy("NullTarget", FileEnvoy("a.uit")));
+            Assert.True(mutation.MutateForward(ref withoutDefaultTarget, out _));
+            Assert.Equal("a.uit", (string)withoutDefaultTarget.Elements().Single().Elements().Single().Attribute("StoragePath"));
         }
 
         private static XElement Envoy(string scope, params XElement[] files) =>

@@ -77,29 +77,37 @@ namespace NationalInstruments.InstrumentStudio.ProductDefinition
                 // AutoFlush makes each reply reach the client as soon as it is written rather than
                 // sitting in the writer buffer.
                 _writer.AutoFlush = true;
-                string line = await _reader.ReadLineAsync(); // recieve a command from the client
-                // A null line means the client closed without sending anything; the pipe is then
-                // just disconnected and re-armed.
-                string[] args = line?.Split(new[] { CommandDelimiter }, StringSplitOptions.None); // parse command from client into array
-                if (args is not null)
+                try
                 {
-                    // The first slash-separated field is the command name and the rest are its
-                    // arguments; "run/a/b" gives command "run" with arguments "a" and "b".
-                    string commandName = args[CommandIndex];
-                    try
+                    string line = await _reader.ReadLineAsync(); // recieve a command from the client
+                    // A null line means the client closed without sending anything; the pipe is then
+                    // just disconnected and re-armed.
+                    string[] args = line?.Split(new[] { CommandDelimiter }, StringSplitOptions.None); // parse command from client into array
+                    if (args is not null)
                     {
-                        await _executor.ExecuteCommandAsync(commandName, args.Skip(CommandIndex + 1).ToArray()); // try to execute command from client
-                        await _writer.WriteLineAsync("success!"); // send success message to client
+                        // The first slash-separated field is the command name and the rest are its
+                        // arguments; "run/a/b" gives command "run" with arguments "a" and "b".
+                        string commandName = args[CommandIndex];
+                        try
+                        {
+                            await _executor.ExecuteCommandAsync(commandName, args.Skip(CommandIndex + 1).ToArray()); // try to execute command from client
+                            await _writer.WriteLineAsync("success!"); // send success message to client
+                        }
+                        catch (Exception e)
+                        {
+                            // Only the exception message reaches the client, so the client tells
+                            // failure apart from the literal success text.
+                            await _writer.WriteLineAsync(e.Message); // send error message to client
+                        }
+                        // Disconnecting before the client has read the reply would drop it, so the
+                        // server blocks until the client sends one more line or closes.
+                        await _reader.ReadLineAsync(); // wait for client to finish before disconnecting
                     }
-                    catch (Exception e)
-                    {
-                        // Only the exception message reaches the client, so the client tells
-                        // failure apart from the literal success text.
-                        await _writer.WriteLineAsync(e.Message); // send error message to client
-                    }
-                    // Disconnecting before the client has read the reply would drop it, so the
-                    // server blocks until the client sends one more line or closes.
-                    await _reader.ReadLineAsync(); // wait for client to finish before disconnecting
+                }
+                catch (IOException)
+                {
+                    // The client dropped the connection mid-exchange; the pipe is still
+                    // disconnected and re-armed below.
                 }
                 _serverPipe.Disconnect(); // disconnect client after commands are executed
                 SetupPipeListener(); // wait for another connection from a client

@@ -40,6 +40,7 @@ namespace NationalInstruments.InstrumentStudio.ProductDefinition
         {
             // Hiding discards edits, the same as Cancel.
             _dialogBlockItemsControlViewModel.RemoveDocumentsAndHideControl(false);
+            IsActive = false;
         }
     }
 }

@@ -121,7 +121,11 @@ namespace NationalInstruments.InstrumentStudio.ProductDefinition
         {
             if (disposing)
             {
-                _recentFilesPage?.Dispose();
+                // The recent files page is shared, so only this view model's listener is released.
+                if (_recentFilesPage != null)
+                {
+                    CollectionChangedEventManager.RemoveListener(_recentFilesPage.Leaves, this);
+                }
             }
             base.Dispose(disposing); 
         }
@@ -277,6 +281,15 @@ namespace NationalInstruments.InstrumentStudio.ProductDefinition
                     if (_recentLeafOpening)
                     {
                         break;
+                    }
+                    // A move into or out of the shown window is an add or a removal there.
+                    if (e.OldStartingIndex >= RecentProjectsLeaves.Leaves.Count)
+                    {
+                        goto case NotifyCollectionChangedAction.Add;
+                    }
+                    if (e.NewStartingIndex >= RecentProjectsLeaves.Leaves.Count)
+                    {
+                        goto case NotifyCollectionChangedAction.Remove;
                     }
                     RecentProjectsLeaves.Leaves.Move(e.OldStartingIndex, e.NewStartingIndex);
                     break;

@@ -40,6 +40,8 @@ namespace NationalInstruments.InstrumentStudio.ProductDefinition.Mutation
             // ToList takes a snapshot first, because removing elements while still walking the
             // Descendants sequence would disturb the enumeration.
             var nameScopingEnvoysToRemove = rootElement.Descendants(XName.Get("NameScopingEnvoy", PlatformFrameworkNamespace)).ToList();
+            // Without a default target the NullTarget's files have nowhere to go, so it is kept.
+            var hasDefaultTarget = nameScopingEnvoysToRemove.Any(envoy => envoy.Attribute("ModelDefinitionType")?.Value == @"DefaultTarget");
             foreach (var envoy in nameScopingEnvoysToRemove)
             {
                 var scope = envoy.Attribute("ModelDefinitionType")?.Value;
@@ -48,7 +50,7 @@ namespace NationalInstruments.InstrumentStudio.ProductDefinition.Mutation
                     envoy.Remove();
                     mutationOccurred = true;
                 }
-                else if (scope == @"NullTarget")
+                else if (scope == @"NullTarget" && hasDefaultTarget)
                 {
                     foreach (var child in envoy.Elements())
                     {
@@ -72,8 +74,8 @@ namespace NationalInstruments.InstrumentStudio.ProductDefinition.Mutation
                 }
             }
 
-            // Stays null unless some NullTarget held a FileReference or SourceFileReference, so
-            // with no such file the default target is never touched.
+            // Stays null unless some NullTarget held a FileReference or SourceFileReference and a
+            // default target exists, so otherwise the default target is never touched.
             if (filesByStoragePath is not null)
             {
                 MoveFilesToDefaultTargetIfNotPresent(defaultTargetEnvoy, filesByStoragePath);
