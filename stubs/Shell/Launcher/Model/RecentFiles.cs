@@ -1,5 +1,4 @@
 // Stand-in for the shell framework's launcher models and the recent projects list.
-using System;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel.Composition;
@@ -57,7 +56,7 @@ namespace NationalInstruments.Shell.Launcher.Model
 
     /// <summary>Leaves for the recent projects, following every change of the recent files list on the thread that created them.</summary>
     [Export]
-    public sealed class RecentFilesPage : IDisposable
+    public sealed class RecentFilesPage
     {
         private readonly Dispatcher _dispatcher = Dispatcher.CurrentDispatcher;
 
@@ -72,11 +71,6 @@ namespace NationalInstruments.Shell.Launcher.Model
         public RecentProjectsManager RecentProjectsManager { get; }
 
         public ObservableCollection<ILauncherLeafModel> Leaves { get; }
-
-        public void Dispose()
-        {
-            RecentProjectsManager.RecentFiles.CollectionChanged -= OnRecentFilesChanged;
-        }
 
         private void OnRecentFilesChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
