@@ -91,8 +91,8 @@ namespace NationalInstruments.InstrumentStudio.ProductDefinition
                 var serverConnectionTask = serverManager.ConnectAsync(defaultServer);
                 // The same 2000 ms budget covers both the connection and the following device
                 // wait, so the total extra wait is about 2 seconds at most.
-                var textTimeoutTask = Task.Delay(2000);
-                await Task.WhenAny(serverConnectionTask, textTimeoutTask);
+                var timeoutTask = Task.Delay(2000);
+                await Task.WhenAny(serverConnectionTask, timeoutTask);
                 // Devices are only waited for when the connection finished in time, reported OK
                 // and lists at least one supported device.
                 if (serverConnectionTask.IsCompletedSuccessfully &&
@@ -105,7 +105,7 @@ namespace NationalInstruments.InstrumentStudio.ProductDefinition
                     // Polls every 10 ms until a device from the default server appears or the
                     // shared timeout ends; a server that never reports devices costs only the
                     // remainder of the 2 seconds.
-                    while (!textTimeoutTask.IsCompleted && !deviceManager.Devices.Any(x => x.Server == defaultServer))
+                    while (!timeoutTask.IsCompleted && !deviceManager.Devices.Any(x => x.Server == defaultServer))
                     {
                         await Task.Delay(10);
                     }
