@@ -65,10 +65,10 @@ namespace NationalInstruments.InstrumentStudio.ProductDefinition
         public void RemoveDocumentsAndHideControl(bool saveDocuments)
         {
             // Make a copy of the enumerable to avoid threading exceptions
-            foreach (var fileInfo in _host.GetSharedExportedValue<IDocumentManager>().OpenDocuments.OfType<UnifiedTaskDocument>().ToList())
+            foreach (var document in _host.GetSharedExportedValue<IDocumentManager>().OpenDocuments.OfType<UnifiedTaskDocument>().ToList())
             {
                 // Every open task document is finished, each saved or discarded by the same flag.
-                fileInfo.FinishEditingTestStandConfigurationFile(saveDocuments);
+                document.FinishEditingTestStandConfigurationFile(saveDocuments);
             }
             SingleDocumentEditorUtility.SetEditorWindowVisibility(_host, _parentWindowHandle, false);
         }
